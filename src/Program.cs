@@ -73,7 +73,7 @@ namespace SendEmailPro
             // 从文件逐行读取，直到文件的末尾 
             while ((line = sr.ReadLine()) != null)
             {
-                result.Add(line.ToString());
+                result.Add(line);
             }
             return result[0];
         }
@@ -89,7 +89,7 @@ namespace SendEmailPro
             // 从文件逐行读取，直到文件的末尾 
             while ((line = sr.ReadLine()) != null)
             {
-                sendname = line.ToString();
+                sendname = line;
             }
         }
 
